@@ -25,7 +25,7 @@ namespace ConsoleApplication1
             // Receive returns a new array, so replies longer than 32 bytes are not cut off.
             Byte[] recieveBytes = new Byte[32];
 
-            if (args.Length != 2)
+            if (args.Length != 2 || !args[0].Contains(":"))
             {
                 Console.WriteLine("Error,please enter 2 arguments - /remoteIP:port COMMAND/");
             }
@@ -59,9 +59,9 @@ namespace ConsoleApplication1
                     byte[] send_buffer = Encoding.ASCII.GetBytes(messageSend.ToUpper());
                     client.Send(send_buffer, send_buffer.Length, sendIpGroup);
                 }
-                catch
+                catch (Exception e)
                 {
-                    Console.WriteLine("Timed Out");
+                    Console.WriteLine(e is SocketException { SocketErrorCode: SocketError.TimedOut } ? "Timed Out" : e.Message);
                     return;
                 }
 
@@ -76,9 +76,9 @@ namespace ConsoleApplication1
 
                     Console.WriteLine("\r\nStatus: {0}", status);
                 }
-                catch
+                catch (Exception e)
                 {
-                    Console.WriteLine("Timed Out");
+                    Console.WriteLine(e is SocketException { SocketErrorCode: SocketError.TimedOut } ? "Timed Out" : e.Message);
                 }
             }
 
